@@ -1,0 +1,149 @@
+using System;
+using System.Drawing;
+
+namespace Garnevo.BotPlatform.SDK
+{
+    public class RobotMessage: Garnevo.BotPlatform.SDK.Interface.IRobotMessage
+    {
+		private ChatMessage message;
+		
+		public virtual ChatMessage ProtocolMessage
+		{
+		    get
+		    {
+                return message;
+		    }
+		}
+		
+		public RobotMessage()
+		{
+		    message = new ChatMessage();
+		}
+		
+		public RobotMessage(ChatMessage message)
+		{
+		    this.message = message;
+		}
+		
+		public virtual string getString()
+		{
+		    return message.Message;
+		}
+		
+		public virtual Garnevo.BotPlatform.SDK.Interface.IRobotMessage setString(string content)
+		{
+		    message.Message = content;
+		    return this;
+		}
+		
+		public virtual int getInt()
+		{
+		    return Int32.Parse(getString());
+		}
+		
+		public virtual Garnevo.BotPlatform.SDK.Interface.IRobotMessage setInt(int content)
+		{
+		    setString(content.ToString());
+		    return this;
+		}
+		
+		public virtual string getSignature()
+		{
+		    return message.Signature;
+		}
+		
+		public virtual Garnevo.BotPlatform.SDK.Interface.IRobotMessage setSignature(string sig)
+		{
+		    message.Signature = sig;
+		    return this;
+		}
+		
+        public void registerEmoticon(string shortcut, string filename)
+        {
+            message.registerEmoticon(shortcut, filename);
+        }
+		
+        public void deregisterEmoticon(string shortcut)
+        {
+            message.deregisterEmoticon(shortcut);
+        }
+		
+		public virtual string getFontName()
+		{
+		    return message.FontName;
+		}
+		
+		public virtual Garnevo.BotPlatform.SDK.Interface.IRobotMessage setFontName(string name)
+		{
+		    message.FontName = name;
+		    return this;
+		}
+		
+		public virtual int getFontStyle()
+		{
+		    int style = 0;
+		    string value = message.FontStyle;
+		    if ((value != null) && (value.Length > 0))
+		    {
+				if (value.IndexOf("B") >= 0)
+				{
+				    style |= 1;
+				}
+				if (value.IndexOf("I") >= 0)
+				{
+				    style |= 2;
+				}
+				if (value.IndexOf("S") >= 0)
+				{
+				    style |= 8;
+				}
+				if (value.IndexOf("U") >= 0)
+				{
+				    style |= 4;
+				}
+			    }
+		    return style;
+		}
+		
+		public virtual Garnevo.BotPlatform.SDK.Interface.IRobotMessage setFontStyle(int style)
+		{
+		    string value = "";
+		    if ((style & 1) == 1)
+		    {
+		    value += "B";
+		    }
+		    if ((style & 2) == 2)
+		    {
+		    value += "I";
+		    }
+		    if ((style & 8) == 8)
+		    {
+		    value += "S";
+		    }
+		    if ((style & 4) == 4)
+		    {
+		    value += "U";
+		    }
+		    if (value.Length > 0)
+		    {
+			    message.FontStyle = value;
+			}
+		    return this;
+		}
+		
+		public virtual System.Drawing.Color getFontColor()
+		{        
+		    string color = message.FontColor;
+		    int iColor = Convert.ToInt32(color, 16);
+		    return System.Drawing.Color.FromArgb(iColor);        
+		}
+		
+		public virtual Garnevo.BotPlatform.SDK.Interface.IRobotMessage setFontColor(System.Drawing.Color color)
+		{
+		    int iColor = color.ToArgb();
+		    string stringColor = Convert.ToString(iColor & (0x00ffffff), 16);
+		    message.FontColor = stringColor;
+		    return this;
+		}
+    }    
+}
