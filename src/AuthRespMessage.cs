@@ -52,7 +52,7 @@ namespace Garnevo.BotPlatform.SDK {
 		/// <summary>
 		/// Constructs AuthRespMessage with the specified result and error.
 		/// </summary>
-		public AuthRespMessage( int result, string error) : base( "AUTH_RESP" ){
+		public AuthRespMessage( int result, string error) : base( COMMAND_AUTHENTICATE_RESP ){
 			Result = result;
 			Error = error;
 		}

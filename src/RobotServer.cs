@@ -471,7 +471,7 @@ namespace Garnevo.BotPlatform.SDK
         /// <summary> Removes the connection status listener from the robot.</summary>
         /// <param name="listener">the connection status lister to remove.
         /// </param>
-        public void removeConnectionistener(IRobotConnectionListener listener)
+        public void removeConnectionListener(IRobotConnectionListener listener)
         {
             serverConnectedHandler -= listener.serverConnected;
             serverDisconnectedHandler -= listener.serverDisconnected;

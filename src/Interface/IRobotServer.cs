@@ -61,6 +61,6 @@ namespace Garnevo.BotPlatform.SDK.Interface
         /// Removes the connection status listener from the robot.
         /// </summary>
         /// <param name="listener"></param>
-        void removeConnectionistener(IRobotConnectionListener listener);
+        void removeConnectionListener(IRobotConnectionListener listener);
     }
 }
