@@ -77,7 +77,7 @@ namespace Garnevo.BotPlatform.SDK {
 							int evenodd = 0;
 							for( ; line[i-evenodd-1]=='"'; evenodd++ );
 							if( evenodd%2==1 ) {
-								parseAttribute( line.Substring( 1, i-1 ).Replace("\"\"", "\"") );
+								parseAttribute( line.Substring( 1, i-2 ).Replace("\"\"", "\"") );
 								line = line.Substring( i+1 );
 								cut = false;
 								break;
@@ -85,7 +85,7 @@ namespace Garnevo.BotPlatform.SDK {
 						}
 					}
 					if( cut ) {
-						line = line.Substring( 1, line.Length-1 );
+						line = line.Substring( 1, line.Length-2 );
 						parseAttribute( line.Replace("\"\"", "\"") );
 						return;
 					}
