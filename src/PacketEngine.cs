@@ -88,7 +88,7 @@ namespace Garnevo.BotPlatform.SDK {
 		
 	public virtual void  receive(byte[] date, int size)
 	{
-	    if (bufUse + size > bufSize)
+	    while (bufUse + size > bufSize)
 	    {
 		bufSize += bufSize;                    
 		byte[] newBuf = new byte[bufSize];
@@ -97,7 +97,7 @@ namespace Garnevo.BotPlatform.SDK {
 	    }
 	    Array.Copy(date,0,receiveBuf,bufUse,size);
 	    bufUse += size;
-	    while(bufUse > 0)
+	    while(bufUse >= HEADER_SIZE)
 	    {
 		try
 		{
@@ -134,6 +134,8 @@ namespace Garnevo.BotPlatform.SDK {
 			throw new PacketParseException("invalid packet.");
 		    if (head.head.size < 0 || head.head.size > maxBodySize)
 			throw new PacketParseException("packet body size exceed limit.");
+		    if (bufUse < HEADER_SIZE + head.head.size)
+			break;
 		    if (head.head.size > 0)
 		    {
 			head.body = new byte[head.head.size];

@@ -524,6 +524,8 @@ namespace Garnevo.BotPlatform.SDK
 		{
 			lock(this)
 			{
+				// _lock is held from the connect on, so that notifyLogin can't pulse before the wait.
+				lock(_lock)
 				try
 				{
 					clt.connect(ip, port);
