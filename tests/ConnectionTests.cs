@@ -7,6 +7,7 @@ using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using Garnevo.BotPlatform.SDK.Interface;
 using Xunit;
 
@@ -112,6 +113,82 @@ namespace Garnevo.BotPlatform.SDK.Tests
 			robot.login(SPID, PASSWORD, 10000);
 			recorder.expect("loggedIn");
 			Assert.Empty(removed.events);
+		}
+
+		[Fact]
+		public void keepAlivePingsAreAcknowledgedBothWays()
+		{
+			loginRobot();
+			for (int i = 0; i < 4; i++)
+			{
+				robot.KeepAlive();
+				Thread.Sleep(100);
+			}
+			service.execute("ping");
+			lines.expect("ACK from the robot");
+			Assert.True(robot.isLoggedIn());
+			Assert.DoesNotContain("disconnected", recorder.events);
+		}
+
+		[Fact]
+		public void keepAliveReconnectsAfterTheServiceDrops()
+		{
+			loginRobot();
+			service.execute("drop");
+			recorder.expect("disconnected");
+			robot.KeepAlive();
+			recorder.expect("reconnected");
+			recorder.expect("loggedIn");
+			Assert.True(robot.isLoggedIn());
+		}
+
+		[Fact]
+		public void noReconnectWithoutReconnectedSupport()
+		{
+			loginRobot();
+			robot.setReconnectedSupport(false);
+			service.execute("drop");
+			recorder.expect("disconnected");
+			robot.KeepAlive();
+			Assert.False(recorder.events.TryTake(out _, 500));
+			Assert.False(robot.isLoggedIn());
+		}
+
+		[Fact]
+		public void factoryTimerReconnectsWithinAMinute()
+		{
+			loginRobot();
+			service.execute("drop");
+			recorder.expect("disconnected");
+			recorder.expect("reconnected", 65000);
+			recorder.expect("loggedIn");
+		}
+
+		[Fact]
+		public void redirectMovesALoggedInRobot()
+		{
+			loginRobot();
+			Lines second = new Lines();
+			int port = freePort();
+			startService(port, second);
+			service.execute("redirect 127.0.0.1:" + port);
+			second.expect("robot " + SPID + " logged in");
+			recorder.expect("loggedIn");
+			Assert.True(robot.isLoggedIn());
+		}
+
+		[Fact]
+		public void largeMessagesArriveWholeBothWays()
+		{
+			loginRobot();
+			service.execute("join user@test Ann");
+			recorder.expect("opened");
+			string text = new string('a', 150000) + ", " + new string('z', 150000);
+			service.execute("chat 1 " + text);
+			recorder.expect("message");
+			Assert.Equal(text, recorder.message.getString());
+			recorder.session.send(text);
+			Assert.Equal(text, lines.expectOnSession(1).getAttribute("MSG"));
 		}
 	}
 }
