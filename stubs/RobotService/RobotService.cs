@@ -248,6 +248,14 @@ namespace Garnevo.BotPlatform.Stubs
 
 		public void close()
 		{
+			try
+			{
+				// A shutdown first, so that the robot reads the end of the stream.
+				socket.Shutdown(SocketShutdown.Both);
+			}
+			catch (SocketException)
+			{
+			}
 			socket.Close();
 		}
 
