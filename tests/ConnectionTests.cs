@@ -122,7 +122,7 @@ namespace Garnevo.BotPlatform.SDK.Tests
 			for (int i = 0; i < 4; i++)
 			{
 				robot.KeepAlive();
-				Thread.Sleep(100);
+				Thread.Sleep(200);
 			}
 			service.execute("ping");
 			lines.expect("ACK from the robot");
