@@ -25,7 +25,6 @@ namespace Garnevo.BotPlatform.SDK
 		#region Variables
 		private TcpClient tcpClient;
 		private SocketClient socketClient;
-		private bool connectSucess = false;
 		#endregion
 
 		#region Events
@@ -39,7 +38,7 @@ namespace Garnevo.BotPlatform.SDK
 		/// <summary> True from a successful connect until close().</summary>
 		public bool ConnectSucess
 		{
-			get { return connectSucess; }
+			get { return socketClient != null; }
 		}
 
 		/// <summary> Whether the TCP connection is up now.</summary>
@@ -65,7 +64,6 @@ namespace Garnevo.BotPlatform.SDK
 			c.handleSocketException += new EventHandler(client_exception);
 			tcpClient = t;
 			socketClient = c;
-			connectSucess = true;
 			if (event_Socket_Data_Connected_To_Remote_Host != null)
 				event_Socket_Data_Connected_To_Remote_Host(this, EventArgs.Empty);
 		}
@@ -76,7 +74,6 @@ namespace Garnevo.BotPlatform.SDK
 			TcpClient t = tcpClient;
 			socketClient = null;
 			tcpClient = null;
-			connectSucess = false;
 			if (c != null)
 				c.Close();
 			if (t != null)
