@@ -390,13 +390,13 @@ namespace Garnevo.BotPlatform.SDK
 		protected void  socket_connected_to_remote_host(Garnevo.BotPlatform.SDK.Socket_Data sender, EventArgs e)
 		{
 			engine = new PacketEngine(clt, this);
-			init();
 			if (reconnecting && reconnectedSupport)
 			{
 				serverReconnected();
 			}
 			else
 				serverConnected();
+			init();
 		}
 		/// <summary> Triggered after arrival of data packet in the socket.</summary>
 		/// <param name="sender">
