@@ -117,10 +117,11 @@ namespace Garnevo.BotPlatform.SDK {
 						sb.Append(key+"="+val);
 					}
 				}
-				// If no pair qualified, EMO is not written and any earlier value of it stays as it
-				// was.
+				// If no pair qualified, EMO is removed, so a deregistered emoticon is not sent again.
 				if(sb.Length>0){
 					setAttribute(KEY_EMOTICON, sb.ToString());
+				} else {
+					removeAttribute(KEY_EMOTICON);
 				}
 			}
 			return base.ToString();

@@ -54,6 +54,7 @@ namespace Garnevo.BotPlatform.SDK {
 	    this.IRobotSession = IRobotSession;
 	    this.server = server;
 	    Thread prcThread=new Thread(new ThreadStart(my_process));
+	    prcThread.IsBackground = true;
 	    prcThread.Start();
 	}
 
@@ -147,6 +148,7 @@ namespace Garnevo.BotPlatform.SDK {
 		}
 		catch(PacketParseException e)
 		{
+		    Array.Copy(receiveBuf,HEADER_SIZE,receiveBuf,0,bufUse - HEADER_SIZE);
 		    bufUse -= HEADER_SIZE;
 		    Console.Out.WriteLine(e.ToString());
 		    break;
@@ -376,6 +378,7 @@ namespace Garnevo.BotPlatform.SDK {
 			if(session != null)
 			{
 			    session.setClosed(true);
+			    sessionMap.Remove(packet.head.sessionID);
 			    server.sessionClosed(session); 	
 			}   
 		    }
@@ -446,7 +449,7 @@ namespace Garnevo.BotPlatform.SDK {
 		    } 
 		    catch (Exception e)
 		    {
-			
+			Console.Out.WriteLine(e.ToString());
 		    }		
 		}	    
 	    }

@@ -23,7 +23,7 @@ namespace  Garnevo.BotPlatform.SDK
 	    {	
 	  	String sIpPort =  (String)attributes[KEY_IPPREFIX + (i + 1)];
 	  	if (sIpPort != null){
-		   int sep = sIpPort.IndexOf(":");
+		   int sep = sIpPort.LastIndexOf(":");
 		   if (sep > 0){
 			String  ip = sIpPort.Substring(0,sep);
 			int port = Int32.Parse(sIpPort.Substring(sep+1));
@@ -63,6 +63,11 @@ namespace  Garnevo.BotPlatform.SDK
 	
 	public override String ToString()
 	{
+	    // The entries of an earlier ToString go first, so that removed addresses are not sent.
+	    String oldSize = getAttribute(KEY_IPLISTSIZE);
+	    for (int i = oldSize == null ? 0 : Int32.Parse(oldSize); i > 0; i--)
+		removeAttribute(KEY_IPPREFIX + i);
+	    removeAttribute(KEY_IPLISTSIZE);
 	    if (ips != null && ips.Count > 0)
 	    {
 			setAttribute(KEY_IPLISTSIZE,""+ips.Count);

@@ -128,6 +128,8 @@ namespace Garnevo.BotPlatform.SDK
 		    {
 			    message.FontStyle = value;
 			}
+		    else
+			    message.removeAttribute(MessageConstants.KEY_FONTSTYLE);
 		    return this;
 		}
 		
@@ -135,7 +137,7 @@ namespace Garnevo.BotPlatform.SDK
 		{        
 		    string color = message.FontColor;
 		    int iColor = Convert.ToInt32(color, 16);
-		    return System.Drawing.Color.FromArgb(iColor);        
+		    return System.Drawing.Color.FromArgb(255, System.Drawing.Color.FromArgb(iColor));        
 		}
 		
 		public virtual Garnevo.BotPlatform.SDK.Interface.IRobotMessage setFontColor(System.Drawing.Color color)

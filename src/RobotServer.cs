@@ -396,6 +396,7 @@ namespace Garnevo.BotPlatform.SDK
 			}
 			else
 				serverConnected();
+			reconnecting = false;
 			init();
 		}
 		/// <summary> Triggered after arrival of data packet in the socket.</summary>

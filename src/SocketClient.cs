@@ -2,9 +2,9 @@
  * Wraps a network stream, and the constructor starts a background thread at once. That thread
  * reads again and again into a new 50 KB buffer and raises handleReceiveDataSocket with the buffer
  * and the byte count. A read of zero bytes raises handleSocketClosed and ends the thread; a read
- * error raises the closed event and then the exception event. Send writes on the caller's thread
- * and reports failures through handleSocketException instead of throwing. Close closes and clears
- * the stream, which also ends the read loop at its next check.
+ * error raises the closed event and then the exception event, unless Close caused it. Send writes
+ * on the caller's thread and reports failures through handleSocketException instead of throwing.
+ * Close clears and closes the stream, which also ends the read loop.
  */
 using System;
 using System.Net.Sockets;
@@ -36,6 +36,7 @@ namespace Garnevo.BotPlatform.SDK
 		{
 			ns = clientstream;
 			receiveThread = new Thread(new ThreadStart(ReceiveDataFromServer));
+			receiveThread.IsBackground = true;
 			receiveThread.Start();
 		}
 
@@ -52,14 +53,16 @@ namespace Garnevo.BotPlatform.SDK
 		#region Close
 		public void Close()
 		{
+			// Cleared before the close, so that the reader sees a closed client when its read fails.
+			NetworkStream closing = ns;
+			ns = null;
 			try
 			{
-				ns.Close();
+				closing.Close();
 			}
 			catch
 			{
 			}
-			ns = null;
 		}
 		#endregion
 
@@ -104,6 +107,9 @@ namespace Garnevo.BotPlatform.SDK
 
 				}catch(System.Exception e)
 				{
+					// A read that fails because Close was called is a normal end, not an error.
+					if(ns==null)
+						return;
 					on_handleClosedSocket(new EventArgs_Socket(null));
 					IDEBUG.DEBUG_INFO("SocketClient","ReceiveDataFromServer", e.StackTrace,0);
 					on_spundsocket_socket_exception( e );

@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -22,6 +23,33 @@ namespace Garnevo.BotPlatform.SDK.Tests
 			Stopwatch watch = Stopwatch.StartNew();
 			Assert.Throws<RobotException>(() => robot.login(SPID, PASSWORD, 20000));
 			Assert.True(watch.ElapsedMilliseconds < 10000);
+		}
+
+		[Fact]
+		public void aRobotProgramEndsWhenItsMainReturns()
+		{
+			int port = freePort();
+			startService(port, lines);
+			DirectoryInfo output = new DirectoryInfo(AppContext.BaseDirectory);
+			ProcessStartInfo start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true };
+			start.ArgumentList.Add(Path.Combine(output.FullName, "../../../../examples/EchoRobot/bin", output.Parent.Name, output.Name, "EchoRobot.dll"));
+			foreach (string arg in new[] { "127.0.0.1", "" + port, SPID, PASSWORD })
+				start.ArgumentList.Add(arg);
+			using (Process echo = Process.Start(start))
+			{
+				try
+				{
+					string line;
+					while ((line = echo.StandardOutput.ReadLine()) != "logged in")
+						Assert.NotNull(line);
+					echo.StandardInput.WriteLine();
+					Assert.True(echo.WaitForExit(10000), "the robot's process did not end");
+				}
+				finally
+				{
+					echo.Kill(true);
+				}
+			}
 		}
 
 		[Fact]
@@ -140,6 +168,13 @@ namespace Garnevo.BotPlatform.SDK.Tests
 			recorder.expect("reconnected");
 			recorder.expect("loggedIn");
 			Assert.True(robot.isLoggedIn());
+
+			robot.logout();
+			recorder.expect("disconnected");
+			robot.login(SPID, PASSWORD, 10000);
+			string next;
+			Assert.True(recorder.events.TryTake(out next, 10000));
+			Assert.Equal("connected", next);
 		}
 
 		[Fact]

@@ -75,7 +75,7 @@ namespace Garnevo.BotPlatform.SDK.Tests
 			all.setFontColor(Color.FromArgb(0x12, 0xab, 0x56));
 			Assert.Equal("12ab56", all.ProtocolMessage.FontColor);
 			Color color = all.getFontColor();
-			Assert.Equal((0x12, 0xab, 0x56), (color.R, color.G, color.B));
+			Assert.Equal((0xff, 0x12, 0xab, 0x56), (color.A, color.R, color.G, color.B));
 		}
 
 		[Fact]

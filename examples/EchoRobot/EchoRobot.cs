@@ -38,8 +38,6 @@ namespace Garnevo.BotPlatform.Examples
 			{
 			}
 			server.logout();
-			// The SDK's own threads keep a process alive.
-			Environment.Exit(0);
 			return 0;
 		}
 

@@ -23,6 +23,7 @@ namespace Garnevo.BotPlatform.SDK.Interface
 		private RobotServerFactory()
 		{
 			Thread timerThread = new Thread(new ThreadStart(myTimer));
+			timerThread.IsBackground = true;
 			timerThread.Start();
 		}
 		

@@ -24,8 +24,6 @@ namespace Garnevo.BotPlatform.Stubs
 				service.execute(line);
 			}
 			service.stop();
-			// The SDK's threads keep a process alive.
-			Environment.Exit(0);
 			return 0;
 		}
 	}
