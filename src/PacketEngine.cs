@@ -36,7 +36,7 @@ namespace Garnevo.BotPlatform.SDK {
 	    }	
 	}
 
-	private IoSession IRobotSession;
+	private IoSession ioSession;
 	private RobotServer server;
 		
 	private const int MAX_BUFFER_SIZE = 8129;
@@ -49,9 +49,9 @@ namespace Garnevo.BotPlatform.SDK {
 	private Queue packetProcess = Queue.Synchronized(new Queue());
 	ManualResetEvent evtMorePacketToProcess = new ManualResetEvent(false);
 		
-	public PacketEngine(IoSession IRobotSession, RobotServer server)  
+	public PacketEngine(IoSession ioSession, RobotServer server)  
 	{
-	    this.IRobotSession = IRobotSession;
+	    this.ioSession = ioSession;
 	    this.server = server;
 	    Thread prcThread=new Thread(new ThreadStart(my_process));
 	    prcThread.IsBackground = true;
@@ -269,7 +269,7 @@ namespace Garnevo.BotPlatform.SDK {
 		
 	public virtual void  send0(byte[] buf)
 	{
-	    IRobotSession.write(buf);
+	    ioSession.write(buf);
 	}
 
 	public virtual void  send(long sessionID, Message message)

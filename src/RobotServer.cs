@@ -59,78 +59,78 @@ namespace Garnevo.BotPlatform.SDK
 			{
 			}
 		}
-		public void activityAccepted(RobotSession IRobotSession)
+		public void activityAccepted(RobotSession session)
 		{
 			try
 			{
 				if (activityAcceptedHandler != null)
 				{
-					activityAcceptedHandler(IRobotSession);
+					activityAcceptedHandler(session);
 				}
 			}
 			catch (System.Exception)
 			{
 			}
 		}
-		public void activityRejected(RobotSession IRobotSession)
+		public void activityRejected(RobotSession session)
 		{
 			try
 			{
 				if (activityRejectedHandler != null)
 				{
-					activityRejectedHandler(IRobotSession);
+					activityRejectedHandler(session);
 				}
 			}
 			catch (System.Exception)
 			{
 			}
 		}
-		public void sessionOpened(RobotSession IRobotSession, int OpenMode)
+		public void sessionOpened(RobotSession session, int OpenMode)
 		{
 			try
 			{
 				if (sessionOpenedHandler != null)
 				{
-					sessionOpenedHandler(IRobotSession, OpenMode);
+					sessionOpenedHandler(session, OpenMode);
 				}
 			}
 			catch (System.Exception)
 			{
 			}
 		}
-		public void  sessionClosed(RobotSession IRobotSession)
+		public void  sessionClosed(RobotSession session)
 		{
 			try
 			{
 				if (sessionClosedHandler != null)
 				{
-					sessionClosedHandler(IRobotSession);
+					sessionClosedHandler(session);
 				}
 			}
 			catch (System.Exception)
 			{
 			}
 		}
-		public void messageReceived(RobotSession IRobotSession, RobotMessage message)
+		public void messageReceived(RobotSession session, RobotMessage message)
 		{
 			try
 			{
 				if (messageReceivedHandler != null)
 				{
-					messageReceivedHandler(IRobotSession, message);
+					messageReceivedHandler(session, message);
 				}
 			}
 			catch (System.Exception)
 			{
 			}
 		}
-		public void nudgeReceived(RobotSession IRobotSession)
+		public void nudgeReceived(RobotSession session)
 		{
 			try
 			{
 				if (nudgeReceivedHandler != null)
 				{
-					nudgeReceivedHandler(IRobotSession);
+					nudgeReceivedHandler(session);
 				}
 			}
 			catch (System.Exception)
@@ -667,14 +667,14 @@ namespace Garnevo.BotPlatform.SDK
     }
 
 	/// <summary> The EventHandlers for RobotServer events.</summary>
-	public delegate void activityAccepted_EventHandler(IRobotSession IRobotSession);
-	public delegate void activityRejected_EventHandler(IRobotSession IRobotSession);
-	public delegate void messageReceived_EventHandler(IRobotSession IRobotSession, IRobotMessage message);
-	public delegate void nudgeReceived_EventHandler(IRobotSession IRobotSession);
+	public delegate void activityAccepted_EventHandler(IRobotSession session);
+	public delegate void activityRejected_EventHandler(IRobotSession session);
+	public delegate void messageReceived_EventHandler(IRobotSession session, IRobotMessage message);
+	public delegate void nudgeReceived_EventHandler(IRobotSession session);
 	public delegate void serverConnected_EventHandler(IRobotServer server);
 	public delegate void serverDisconnected_EventHandler(IRobotServer server);
 	public delegate void serverLoggedIn_EventHandler(IRobotServer server);
 	public delegate void serverReconnected_EventHandler(IRobotServer server);
-	public delegate void sessionClosed_EventHandler(IRobotSession IRobotSession);
-	public delegate void sessionOpened_EventHandler(IRobotSession IRobotSession, int OpenMode);
+	public delegate void sessionClosed_EventHandler(IRobotSession session);
+	public delegate void sessionOpened_EventHandler(IRobotSession session, int OpenMode);
 }

@@ -6,37 +6,37 @@ namespace Garnevo.BotPlatform.SDK.Interface
 	{
 		
 		/// <summary> Invoked when another user initiates a session with the robot.</summary>
-		/// <param name="IRobotSession">the session that has been created.
+		/// <param name="session">the session that has been created.
 		/// </param>
 		/// <param name="OpenMode">the session open mode.
 		/// </param>
-		void  sessionOpened(IRobotSession IRobotSession, int OpenMode);
+		void  sessionOpened(IRobotSession session, int OpenMode);
 
         /// <summary> Invoked when a session is closed.</summary>
-        /// <param name="IRobotSession">the session that has been closed.
+        /// <param name="session">the session that has been closed.
         /// </param>
-        void sessionClosed(IRobotSession IRobotSession);
+        void sessionClosed(IRobotSession session);
 
         /// <summary> Invoked when a text message or other data is received.</summary>
-        /// <param name="IRobotSession">the session the message was sent on.
+        /// <param name="session">the session the message was sent on.
         /// </param>
         /// <param name="message">the message received.
         /// </param>
-        void messageReceived(IRobotSession IRobotSession, IRobotMessage message);
+        void messageReceived(IRobotSession session, IRobotMessage message);
 
         /// <summary> Invoked when another session has sent a nudge to this session.</summary>
-        /// <param name="IRobotSession">the session on which the nudge was sent.
+        /// <param name="session">the session on which the nudge was sent.
         /// </param>
-        void nudgeReceived(IRobotSession IRobotSession);
+        void nudgeReceived(IRobotSession session);
 
         /// <summary> Invoked when an activity sent on this session has been accepted.</summary>
-        /// <param name="IRobotSession">the session on which the activity was sent.
+        /// <param name="session">the session on which the activity was sent.
         /// </param>
-        void activityAccepted(IRobotSession IRobotSession);
+        void activityAccepted(IRobotSession session);
 
         /// <summary> Invoked when an activity sent on this session has been rejected.</summary>
-        /// <param name="IRobotSession">the session on which the activity was sent.
+        /// <param name="session">the session on which the activity was sent.
         /// </param>
-        void activityRejected(IRobotSession IRobotSession);
+        void activityRejected(IRobotSession session);
 	}
 }
