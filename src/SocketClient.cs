@@ -67,15 +67,15 @@ namespace Garnevo.BotPlatform.SDK
 		#endregion
 
 		#region Send
-		public void Send(byte[] bytea_to_send)
+		public void Send(byte[] bytes_to_send)
 		{
 			try
 			{
-				ns.Write(bytea_to_send, 0, bytea_to_send.Length);
+				ns.Write(bytes_to_send, 0, bytes_to_send.Length);
 			}
 			catch(Exception e)
 			{ 
-				on_spundsocket_socket_exception( e );
+				on_handleSocketException( e );
 			}
 		}
 		#endregion
@@ -86,18 +86,18 @@ namespace Garnevo.BotPlatform.SDK
 			{
 				try
 				{
-					//step 2 create a byte array holder to hold bytes read from network-stream (BufferedreAder)
+					// a byte array to hold the bytes read from the network stream
 					data_buf=new byte[50*1024];
-					//step 3 (BufferedReader) read from stream and put into byte (data_buf) array and seve the int in  rone_read
-					int rone_read= ns.Read(data_buf,0,data_buf.Length);
-					//make sure rone_read is greater than (>) 0 means we still have data to read
-					if(rone_read>0)
+					// read from the stream into data_buf and keep the count in bytes_read
+					int bytes_read= ns.Read(data_buf,0,data_buf.Length);
+					// bytes_read greater than 0 means we still have data to read
+					if(bytes_read>0)
 					{
 						// Handlers run on the reader thread; because every pass allocates a new
 						// buffer, a handler can keep the array it receives.
-						on_handleReceiveDataSocket(new EventArgs_ReceiveDataSocket(data_buf,rone_read));
+						on_handleReceiveDataSocket(new EventArgs_ReceiveDataSocket(data_buf,bytes_read));
 					}
-					else if (rone_read<1)
+					else if (bytes_read<1)
 					{
 						// Zero bytes means the peer closed the stream.
 						on_handleClosedSocket(new EventArgs_Socket(null));
@@ -112,7 +112,7 @@ namespace Garnevo.BotPlatform.SDK
 						return;
 					on_handleClosedSocket(new EventArgs_Socket(null));
 					IDEBUG.DEBUG_INFO("SocketClient","ReceiveDataFromServer", e.StackTrace,0);
-					on_spundsocket_socket_exception( e );
+					on_handleSocketException( e );
 					return;
 				}
 			}
@@ -133,7 +133,7 @@ namespace Garnevo.BotPlatform.SDK
 				handleSocketClosed(this,e);
 		}
 
-		protected virtual void on_spundsocket_socket_exception(Exception e)
+		protected virtual void on_handleSocketException(Exception e)
 		{
             if (handleSocketException != null)
                 handleSocketException(this,new EventArgs_Exception(e));
