@@ -15,7 +15,7 @@ namespace Garnevo.BotPlatform.SDK
 		{
 		    iMode = Int32.Parse(val);
 		} 
-		catch (System.Exception e) 
+		catch (System.Exception) 
 		{
 		}
 		return iMode;

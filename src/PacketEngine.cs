@@ -13,7 +13,7 @@ namespace Garnevo.BotPlatform.SDK {
     /// convert general message to packet format
     /// </summary>
     public class PacketEngine {
-	private int maxBodySize = 1202;		
+	private int maxBodySize = DEFAULT_MAX_BODY_SIZE;		
 	public const int HEADER_SIZE = Packet.HEAD_SIZE;
 	public const int DEFAULT_MAX_BODY_SIZE = 1202;
 	public const int DEFAULT_RECEIVE_TIMEOUT = 30 * 1000;	/*30s*/
@@ -39,9 +39,9 @@ namespace Garnevo.BotPlatform.SDK {
 	private IoSession ioSession;
 	private RobotServer server;
 		
-	private const int MAX_BUFFER_SIZE = 8129;
-	private int bufSize = MAX_BUFFER_SIZE;
-	private byte[] receiveBuf = new byte[MAX_BUFFER_SIZE];
+	private const int INITIAL_BUFFER_SIZE = 8129;
+	private int bufSize = INITIAL_BUFFER_SIZE;
+	private byte[] receiveBuf = new byte[INITIAL_BUFFER_SIZE];
 	private int bufUse = 0;
 	private Hashtable packetBuf = new Hashtable();
 	private int trId = 0;
@@ -82,12 +82,12 @@ namespace Garnevo.BotPlatform.SDK {
 	    {
 		InitBlock(enclosingInstance);
 		this.packet = packet;
-		this.deadline = System.DateTime.Now.Ticks / 10000 + Enclosing_Instance.ReceiveTimeout;
+		this.deadline = System.DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond + Enclosing_Instance.ReceiveTimeout;
 	    }
 	}
 		
 		
-	public virtual void  receive(byte[] date, int size)
+	public virtual void  receive(byte[] buffer, int size)
 	{
 	    while (bufUse + size > bufSize)
 	    {
@@ -96,7 +96,7 @@ namespace Garnevo.BotPlatform.SDK {
 		receiveBuf.CopyTo(newBuf,0);
 		receiveBuf = newBuf;
 	    }
-	    Array.Copy(date,0,receiveBuf,bufUse,size);
+	    Array.Copy(buffer,0,receiveBuf,bufUse,size);
 	    bufUse += size;
 	    while(bufUse >= HEADER_SIZE)
 	    {
@@ -238,7 +238,7 @@ namespace Garnevo.BotPlatform.SDK {
 			    packetProcess.Enqueue(entry.packet);
 			    evtMorePacketToProcess.Set();
 			} 
-			catch (Exception e)
+			catch (Exception)
 			{
 				
 			}
@@ -258,7 +258,7 @@ namespace Garnevo.BotPlatform.SDK {
 				packetProcess.Enqueue(packet);
 			    evtMorePacketToProcess.Set();
 			} 
-			catch (Exception e)
+			catch (Exception)
 			{
 				
 			}
@@ -420,7 +420,7 @@ namespace Garnevo.BotPlatform.SDK {
 		while(e.MoveNext())
 		{
 		    PacketEntry temp = (PacketEntry)e.Value;
-		    if(System.DateTime.Now.Ticks / 10000 > temp.deadline)
+		    if(System.DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond > temp.deadline)
 		    {
 		        removeList.Add(e.Key);              
 		    }
