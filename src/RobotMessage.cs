@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using Garnevo.BotPlatform.SDK.Interface;
 
 namespace Garnevo.BotPlatform.SDK
 {
@@ -87,19 +88,19 @@ namespace Garnevo.BotPlatform.SDK
 		    {
 				if (value.IndexOf("B") >= 0)
 				{
-				    style |= 1;
+				    style |= RobotMessageStyle.STYLE_BOLD;
 				}
 				if (value.IndexOf("I") >= 0)
 				{
-				    style |= 2;
+				    style |= RobotMessageStyle.STYLE_ITALIC;
 				}
 				if (value.IndexOf("S") >= 0)
 				{
-				    style |= 8;
+				    style |= RobotMessageStyle.STYLE_STRIKE;
 				}
 				if (value.IndexOf("U") >= 0)
 				{
-				    style |= 4;
+				    style |= RobotMessageStyle.STYLE_UNDERLINE;
 				}
 			    }
 		    return style;
@@ -108,19 +109,19 @@ namespace Garnevo.BotPlatform.SDK
 		public virtual Garnevo.BotPlatform.SDK.Interface.IRobotMessage setFontStyle(int style)
 		{
 		    string value = "";
-		    if ((style & 1) == 1)
+		    if ((style & RobotMessageStyle.STYLE_BOLD) == RobotMessageStyle.STYLE_BOLD)
 		    {
 		    value += "B";
 		    }
-		    if ((style & 2) == 2)
+		    if ((style & RobotMessageStyle.STYLE_ITALIC) == RobotMessageStyle.STYLE_ITALIC)
 		    {
 		    value += "I";
 		    }
-		    if ((style & 8) == 8)
+		    if ((style & RobotMessageStyle.STYLE_STRIKE) == RobotMessageStyle.STYLE_STRIKE)
 		    {
 		    value += "S";
 		    }
-		    if ((style & 4) == 4)
+		    if ((style & RobotMessageStyle.STYLE_UNDERLINE) == RobotMessageStyle.STYLE_UNDERLINE)
 		    {
 		    value += "U";
 		    }
