@@ -104,47 +104,47 @@ namespace Garnevo.BotPlatform.SDK {
 		{
 		    byte[] packetHeadBuf = new byte[HEADER_SIZE];
 		    int start=0;
-		    Packet head = new Packet();
-		    byte[] data=BitConverter.GetBytes(head.head.sessionID);
+		    Packet packet = new Packet();
+		    byte[] data=BitConverter.GetBytes(packet.head.sessionID);
 		    Array.Copy(receiveBuf,start,data,0,data.Length);
 		    Array.Reverse(data);
 		    Array.Copy(data,0,packetHeadBuf,start,data.Length);
 		    start+=data.Length;
-		    data=BitConverter.GetBytes(head.head.ID);
+		    data=BitConverter.GetBytes(packet.head.ID);
 		    Array.Copy(receiveBuf,start,data,0,data.Length);
 		    Array.Reverse(data);
 		    Array.Copy(data,0,packetHeadBuf,start,data.Length);
 		    start+=data.Length;
-		    data=BitConverter.GetBytes(head.head.size);
+		    data=BitConverter.GetBytes(packet.head.size);
 		    Array.Copy(receiveBuf,start,data,0,data.Length);
 		    Array.Reverse(data);
 		    Array.Copy(data,0,packetHeadBuf,start,data.Length);
 		    start+=data.Length;
-		    data=BitConverter.GetBytes(head.head.flag);
+		    data=BitConverter.GetBytes(packet.head.flag);
 		    Array.Copy(receiveBuf,start,data,0,data.Length);
 		    Array.Reverse(data);
 		    Array.Copy(data,0,packetHeadBuf,start,data.Length);
 		    start+=data.Length;
-		    data=BitConverter.GetBytes(head.head.reserve);
+		    data=BitConverter.GetBytes(packet.head.reserve);
 		    Array.Copy(receiveBuf,start,data,0,data.Length);
 		    Array.Reverse(data);
 		    Array.Copy(data,0,packetHeadBuf,start,data.Length);
-		    head.head = (Packet.Head)RawDataToObject(ref packetHeadBuf,typeof(Packet.Head)); 
+		    packet.head = (Packet.Head)RawDataToObject(ref packetHeadBuf,typeof(Packet.Head)); 
 					
-		    if (head.head.size == 0 && head.head.flag == Packet.FLAG_DATA_END)
+		    if (packet.head.size == 0 && packet.head.flag == Packet.FLAG_DATA_END)
 			throw new PacketParseException("invalid packet.");
-		    if (head.head.size < 0 || head.head.size > maxBodySize)
+		    if (packet.head.size < 0 || packet.head.size > maxBodySize)
 			throw new PacketParseException("packet body size exceed limit.");
-		    if (bufUse < HEADER_SIZE + head.head.size)
+		    if (bufUse < HEADER_SIZE + packet.head.size)
 			break;
-		    if (head.head.size > 0)
+		    if (packet.head.size > 0)
 		    {
-			head.body = new byte[head.head.size];
-			Array.Copy(receiveBuf,HEADER_SIZE,head.body,0,head.head.size);
+			packet.body = new byte[packet.head.size];
+			Array.Copy(receiveBuf,HEADER_SIZE,packet.body,0,packet.head.size);
 		    }
-		    Array.Copy(receiveBuf,HEADER_SIZE + head.head.size,receiveBuf,0,bufUse - (HEADER_SIZE + head.head.size));
-		    bufUse -= HEADER_SIZE + head.head.size;
-		    addPacket(head);
+		    Array.Copy(receiveBuf,HEADER_SIZE + packet.head.size,receiveBuf,0,bufUse - (HEADER_SIZE + packet.head.size));
+		    bufUse -= HEADER_SIZE + packet.head.size;
+		    addPacket(packet);
 		}
 		catch(PacketParseException e)
 		{
@@ -419,8 +419,8 @@ namespace Garnevo.BotPlatform.SDK {
 		// iterate over the packets, if any of them is timed out delete it.
 		while(e.MoveNext())
 		{
-		    PacketEntry temp = (PacketEntry)e.Value;
-		    if(System.DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond > temp.deadline)
+		    PacketEntry entry = (PacketEntry)e.Value;
+		    if(System.DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond > entry.deadline)
 		    {
 		        removeList.Add(e.Key);              
 		    }
